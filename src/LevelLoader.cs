@@ -9,11 +9,13 @@ public class LevelLoader : MonoBehaviour
 	
 		// Garbage is collected before the asynchronous load while the loading screen is shown.
 		System.GC.Collect();
+		DontDestroyOnLoad(gameObject);
 		AsyncOperation async = Application.LoadLevelAsync(StatsManager.nextLevelName);
 		yield return async;
 		
 		// The score is saved only after the next level has finished loading.
 		StatsManager.Instance.SaveScore();
+		Destroy(gameObject);
 	}
 
 	//-----aniadido para la imagen mientras carga el nivel

@@ -389,6 +389,9 @@ public class StatsManager : MonoBehaviour {
     }
     
     public void SetSave(string saved){
+        RestoreStateFromString(saved);
+        UpdateGUI();
+        continueGame = true;
     }
     
     public void SetID(string id) {

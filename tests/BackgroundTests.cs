@@ -18,11 +18,11 @@ public class BackgroundTests : GameTest
 			talker = new GameObject("Talker", typeof(Animation)).AddComponent<TalkingRoach>();
 			jumper = new GameObject("Jumper", typeof(Animation)).AddComponent<JumpingRoach>();
 
-			Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
-			Box("Wall N", new Vector3(0, 1, 4), new Vector3(8, 4, 0.2f));
-			Box("Wall S", new Vector3(0, 1, -4), new Vector3(8, 4, 0.2f));
-			Box("Wall E", new Vector3(4, 1, 0), new Vector3(0.2f, 4, 8));
-			Box("Wall W", new Vector3(-4, 1, 0), new Vector3(0.2f, 4, 8));
+			Scenes.Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(40, 1, 40));
+			Scenes.Box("Wall N", new Vector3(0, 1, 4), new Vector3(8, 4, 0.2f));
+			Scenes.Box("Wall S", new Vector3(0, 1, -4), new Vector3(8, 4, 0.2f));
+			Scenes.Box("Wall E", new Vector3(4, 1, 0), new Vector3(0.2f, 4, 8));
+			Scenes.Box("Wall W", new Vector3(-4, 1, 0), new Vector3(0.2f, 4, 8));
 			GameObject roachPrefab = new GameObject("Agent", typeof(Animation), typeof(AudioSource), typeof(RoachAgent));
 			Host.MakePrefab(roachPrefab);
 			RoachAgents agents = new GameObject("Agents").AddComponent<RoachAgents>();

@@ -1,29 +1,56 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Every test starts on an empty engine, with the game's own statics back at their start values.
+/// Every test starts on an empty engine with the project's assets and the tour's scenes
+/// registered, the hosting page open and empty, and the game's own statics at their start values.
 /// </summary>
 public abstract class GameTest
 {
 	protected GameTest()
 	{
 		Host.Reset();
+		Scenes.Register();
+		HostingPage.Open();
+		HostingPage.SavedProgress = null;
+		HostingPage.ReportedScores.Clear();
 		Random.seed = 7;
 		Roach.suspendInput = false;
 		Roach.currentSpeed = Roach.rotationSpeed = 0;
+		StatsManager.GameDificult = StatsManager.Dificult.Medio;
 	}
 
-	protected static GameObject Box(string name, Vector3 position, Vector3 size, string tag = "Untagged", bool trigger = false)
+	protected static StatsManager Stats { get { return StatsManager.Instance; } }
+
+	protected static int Lives { get { return Stats.lifeButtons.Count(b => b.gameObject.activeSelf); } }
+
+	protected static ContentItem Item(ContentItem.Types type, string text = "")
 	{
-		GameObject go = new GameObject(name);
-		go.tag = tag;
-		go.transform.position = position;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		box.isTrigger = trigger;
-		return go;
+		return new ContentItem(type) { text = text };
+	}
+
+	protected static T Window<T>(string name, GUIWindow.Types type, params ContentItem[] items) where T : GUIWindow
+	{
+		T window = null;
+		Host.Build(() =>
+		{
+			window = new GameObject(name).AddComponent<T>();
+			window.type = type;
+			window.guiSkin = ScriptableObject.CreateInstance<GUISkin>();
+			window.guiWindowContent = ScriptableObject.CreateInstance<GUIWindowContent>();
+			window.guiWindowContent.items.AddRange(items);
+		});
+		return window;
+	}
+
+	// The HUD is alive before any level loads, as when the game comes from its title screen.
+	protected static void Load(string level, int frames = 2)
+	{
+		Assert.NotNull(Stats);
+		Application.LoadLevel(level);
+		Host.Frames(frames);
 	}
 }

@@ -237,6 +237,32 @@ namespace UnityEngine
 					if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(to, CopyValue(f.GetValue(from), map));
 		}
 
+		static bool Serialized(FieldInfo f)
+		{
+			return !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+		}
+
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+		}
+
+		// As the engine's serializer does for a new component: null strings, arrays, lists and
+		// serializable classes in serialized fields become empty ones.
+		internal static void FillSerialized(object target)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(target) != null) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(target, string.Empty);
+					else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+					else if (IsSerializableClass(ft) && ft != target.GetType()) { object value = Activator.CreateInstance(ft, true); FillSerialized(value); f.SetValue(target, value); }
+				}
+		}
+
 		static object CopyValue(object value, Dictionary<object, object> map)
 		{
 			if (value == null) return null;
@@ -255,7 +281,7 @@ namespace UnityEngine
 				foreach (object e in list) copy.Add(CopyValue(e, map));
 				return copy;
 			}
-			if (t.IsSerializable && !(t.Namespace ?? "").StartsWith("System"))
+			if (IsSerializableClass(t))
 			{
 				object copy = Activator.CreateInstance(t, true);
 				CopyFields(value, copy, map);

@@ -129,6 +129,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(req.type) == null) AddComponent(req.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Engine.FillSerialized(c);
 			c.go = this;
 			components.Add(c);
 			if (!Engine.building && activeInHierarchy) Engine.Wake(this);
