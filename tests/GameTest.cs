@@ -46,6 +46,14 @@ public abstract class GameTest
 		return window;
 	}
 
+	// Types into the focused field and presses Return.
+	protected static void Answer(string typed)
+	{
+		Host.Type(typed);
+		Host.Press(KeyCode.Return);
+		Host.Frames(2);
+	}
+
 	// The HUD is alive before any level loads, as when the game comes from its title screen.
 	protected static void Load(string level, int frames = 2)
 	{
