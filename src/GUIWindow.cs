@@ -409,9 +409,8 @@ public class GUIWindow : MonoBehaviour {
 		
 		if (allOk) {
 			AllOk();
-			// Points and crumbles are given on every evaluation while allOk holds. Later
-			// evaluations are blocked only because allOk makes the fields read-only and the button
-			// ignores clicks.
+			// Points and crumbles are given once: after allOk the fields are read-only and neither
+			// the button nor Return evaluates again.
 			StatsManager.Instance.crumbles += questionParameters.crumbleValue;
 			StatsManager.Instance.score += points;
 			StatsManager.Instance.AddToAnsweredQuestionsList(gameObject.name);
@@ -563,7 +562,7 @@ public class GUIWindow : MonoBehaviour {
 		}
 		
 		Event currentEvent = Event.current;
-		if (evaluateInputs && currentEvent.isKey && currentEvent.keyCode == KeyCode.Return) {
+		if (evaluateInputs && !allOk && currentEvent.isKey && currentEvent.keyCode == KeyCode.Return) {
 			if (GUI.GetNameOfFocusedControl().StartsWith("TextInput")) {
 				EvaluateTextInput(int.Parse(GUI.GetNameOfFocusedControl().Substring(9)));
 			}

@@ -75,7 +75,7 @@ public class QuestionTobogan : Message
             inputRects[i] = GUILayoutUtility.GetLastRect();
                         
             // Every field checks against the same value p, so any field can hold the right answer.
-            if(Event.current.isKey && Event.current.keyCode == KeyCode.Return)
+            if(Event.current.isKey && Event.current.keyCode == KeyCode.Return && !answered)
             {
             	if(inputStr[i] == p.ToString())
             	{

@@ -50,6 +50,8 @@ public class ResultWindowTests : GameTest
 		Assert.Equal(0, Stats.crumbles);
 
 		Answer("\b\b25");
+		Host.Press(KeyCode.Return);
+		Host.Frames(1);
 		Assert.Equal("OK Beep", Host.Sounds.Last());
 		Assert.Contains(Host.Drawn, r => r.kind == "texture" && r.text == "Paloma");
 		Assert.Equal(4, Stats.crumbles);

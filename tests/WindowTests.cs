@@ -43,6 +43,8 @@ public class WindowTests : GameTest
 		Assert.Equal(crumbles, Stats.crumbles);
 
 		Answer("\b\b12");
+		Host.Press(KeyCode.Return);
+		Host.Frames(1);
 		Assert.True(Mark("ok"));
 		Assert.Equal("OK Beep", Host.Sounds.Last());
 		Assert.Equal(crumbles + 5, Stats.crumbles);
