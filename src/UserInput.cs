@@ -16,7 +16,7 @@ public class UserInput : MonoBehaviour
         Rect attackButtonRect;
         Rect stickBaseRect;
         Rect stickRect;
-        int analogStickTouchFingerId;
+        int analogStickTouchFingerId = -1;
         int jumpButtonFingerId;
         int attackButtonFingerId;
         [System.NonSerialized]
@@ -28,6 +28,11 @@ public class UserInput : MonoBehaviour
         void Awake ()
         {
 		
+        }
+
+        void Update ()
+        {
+                GetTouchAnalogStickInput();
         }
 	
         float GetYRotationFromVectors(Vector3 v1, Vector3 v2){
