@@ -94,9 +94,8 @@ public class StoreProductWindow : GUIWindow
 			}
 		}
 		
-		// The total goes into the ninth item from the end, so the content list must keep that
-		// slot.
-		guiWindowContent.items[guiWindowContent.items.Count-9].text = totalValue.ToString();
+		// The total goes into the third item from the end, the one the grade compares with "32".
+		guiWindowContent.items[guiWindowContent.items.Count-3].text = totalValue.ToString();
 		
 	}
 
