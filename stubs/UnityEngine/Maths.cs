@@ -46,12 +46,9 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 fwd { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return MathF.Sqrt(sqrMagnitude); } }
@@ -62,8 +59,6 @@ namespace UnityEngine
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z)); }
-		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z)); }
 		public static Vector3 Reflect(Vector3 inDirection, Vector3 normal) { return inDirection - 2f * Dot(normal, inDirection) * normal; }
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -98,13 +93,6 @@ namespace UnityEngine
 			return MathF.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 diff = target - current;
-			float dist = diff.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f) return target;
-			return current + diff / dist * maxDistanceDelta;
-		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -156,12 +144,6 @@ namespace UnityEngine
 			float n = Dot(q, q);
 			if (n < 1e-20f) return identity;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = MathF.Min(MathF.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : 2f * MathF.Acos(d) * Mathf.Rad2Deg;
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -315,36 +297,6 @@ namespace UnityEngine
 		public float m00, m01, m02, m03;
 		public float m10, m11, m12, m13;
 		public float m20, m21, m22, m23;
-		public float m30, m31, m32, m33;
-
-		public static Matrix4x4 identity
-		{
-			get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; }
-		}
-
-		float this[int r, int c]
-		{
-			get
-			{
-				switch (r * 4 + c)
-				{
-					case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
-					case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
-					case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
-					case 12: return m30; case 13: return m31; case 14: return m32; default: return m33;
-				}
-			}
-			set
-			{
-				switch (r * 4 + c)
-				{
-					case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
-					case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
-					case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
-					case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; default: m33 = value; break;
-				}
-			}
-		}
 
 		// Translation * rotation * scale.
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -354,66 +306,18 @@ namespace UnityEngine
 			m.m00 = r.x; m.m01 = u.x; m.m02 = f.x; m.m03 = pos.x;
 			m.m10 = r.y; m.m11 = u.y; m.m12 = f.y; m.m13 = pos.y;
 			m.m20 = r.z; m.m21 = u.z; m.m22 = f.z; m.m23 = pos.z;
-			m.m33 = 1f;
 			return m;
 		}
 
 		public Vector3 MultiplyPoint(Vector3 p)
 		{
-			Vector3 v = MultiplyPoint3x4(p);
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			return w != 0f && w != 1f ? v / w : v;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 p) { return MultiplyVector(p) + new Vector3(m03, m13, m23); }
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-				for (int c = 0; c < 4; c++)
-					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
-			return m;
-		}
-
-		// Gauss-Jordan with partial pivoting; a singular matrix gives all zeros.
-		public Matrix4x4 inverse
-		{
-			get
-			{
-				double[,] a = new double[4, 8];
-				for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) a[r, c] = this[r, c]; a[r, r + 4] = 1; }
-				for (int c = 0; c < 4; c++)
-				{
-					int p = c;
-					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
-					if (Math.Abs(a[p, c]) < 1e-12) return new Matrix4x4();
-					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
-					double d = a[c, c];
-					for (int k = 0; k < 8; k++) a[c, k] /= d;
-					for (int r = 0; r < 4; r++)
-					{
-						if (r == c || a[r, c] == 0) continue;
-						double f = a[r, c];
-						for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
-					}
-				}
-				Matrix4x4 m = new Matrix4x4();
-				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
-				return m;
-			}
+			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
 		}
 	}
 
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
@@ -438,31 +342,17 @@ namespace UnityEngine
 
 		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
 
 		public static float Round(float f) { return MathF.Round(f); }
 		public static int RoundToInt(float f) { return (int)MathF.Round(f); }
-		public static int FloorToInt(float f) { return (int)MathF.Floor(f); }
-		public static int CeilToInt(float f) { return (int)MathF.Ceiling(f); }
 		public static float Floor(float f) { return MathF.Floor(f); }
-		public static float Ceil(float f) { return MathF.Ceiling(f); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Sin(float f) { return MathF.Sin(f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
 		public static float Tan(float f) { return MathF.Tan(f); }
 		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
-		public static float Asin(float f) { return MathF.Asin(f); }
 		public static float Acos(float f) { return MathF.Acos(f); }
-		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-		}
 	}
 
 	public static class Random
@@ -506,11 +396,8 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92f, 0.016f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-		public static Color grey { get { return gray; } }
 
 		public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 		public static Color operator *(float d, Color c) { return c * d; }
@@ -543,12 +430,8 @@ namespace UnityEngine
 		public float yMin { get { return y; } }
 		public float xMax { get { return x + width; } }
 		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-		public Vector2 position { get { return new Vector2(x, y); } }
-		public Vector2 size { get { return new Vector2(width, height); } }
 
 		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
 
 		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
 		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
