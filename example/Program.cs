@@ -32,16 +32,16 @@ public static class Program
 			if (!loading && Host.Shows("Cucarachas trabajando..."))
 			{
 				loading = true;
-				Show("Loading screen");
+				Show("Loading screen, drawn as the next level loads");
 			}
 		}
 		Host.Release(KeyCode.UpArrow);
 		Host.Frames(2);
 		Show("Sala");
-		Console.WriteLine("Page keeps: " + HostingPage.SavedProgress);
 		Console.WriteLine("Page's reported scores: " + string.Join(", ", HostingPage.ReportedScores));
 
 		Host.Quit();
+		Console.WriteLine("Quit; the page keeps: " + HostingPage.SavedProgress);
 		Start();
 		Show("Title screen after a reload");
 		Host.Click("Continue");
