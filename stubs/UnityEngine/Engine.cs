@@ -19,7 +19,7 @@ namespace UnityEngine
 		internal static List<Routine> routines = new List<Routine>();
 		internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		internal static List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> toDestroy = new List<Object>();
 		internal static List<Action> nextFrame = new List<Action>();
 		internal static bool building;
 		internal static float time, deltaTime, timeScale = 1f;
@@ -206,7 +206,7 @@ namespace UnityEngine
 			List<GameObject> tree = source.Subtree();
 			foreach (GameObject g in tree)
 			{
-				GameObject copy = new GameObject(g.name) { active = g.active, tagName = g.tagName, layer = g.layer };
+				GameObject copy = new GameObject(g.name) { active = g.active, tagName = g.tagName };
 				map[g] = copy;
 				map[g.transform] = copy.transform;
 				Transform st = g.transform, ct = copy.transform;
@@ -290,11 +290,6 @@ namespace UnityEngine
 			return value;
 		}
 
-		internal static void DestroyLater(Object obj, float delay)
-		{
-			toDestroy.Add(new KeyValuePair<Object, float>(obj, time + delay));
-		}
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
@@ -322,8 +317,7 @@ namespace UnityEngine
 
 		static void RunDestroys()
 		{
-			foreach (KeyValuePair<Object, float> d in toDestroy.ToList())
-				if (time >= d.Value) { toDestroy.Remove(d); if (d.Key) DestroyNow(d.Key); }
+			foreach (Object o in toDestroy.ToList()) { toDestroy.Remove(o); if (o) DestroyNow(o); }
 		}
 
 		// ---- levels ----
@@ -339,7 +333,7 @@ namespace UnityEngine
 		internal static void LoadNow(int index)
 		{
 			foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) if (go) DestroyNow(go);
-			toDestroy.RemoveAll(d => !d.Key);
+			toDestroy.RemoveAll(o => !o);
 			loadedLevel = index;
 			Build(scenes[index].Value);
 		}

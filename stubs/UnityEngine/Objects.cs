@@ -36,8 +36,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj) Engine.DestroyLater(obj, t); }
+		public static void Destroy(Object obj) { if (obj) Engine.toDestroy.Add(obj); }
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -64,7 +63,6 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type); }
 	}
 
 	public sealed class GameObject : Object
@@ -91,7 +89,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return myTransform; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public int layer;
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
 		{
@@ -138,7 +135,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-		public T[] GetComponents<T>() where T : class { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : class { return GetComponentInChildren(typeof(T)) as T; }
 		public Component GetComponentInChildren(Type type)
 		{
@@ -179,7 +175,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() where T : class { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
