@@ -25,12 +25,13 @@ public class Stats : MonoBehaviour {
 	}
 
     void  timer(){
-        // Seconds since the last rollover; restarting startTime every 60 s keeps this below 60.
+        // Seconds since the last rollover; at 60 a minute is added and the seconds restart at 0.
         elapsedTime = (int)(Time.time - startTime);
         if (elapsedTime >= 60)
         {
             minutos += 1;
             startTime = Time.time;
+            elapsedTime = 0;
         }
 
     }

@@ -23,7 +23,8 @@ public class HudTests : GameTest
 
 		Host.Seconds(58.2f);
 		Assert.Equal("00:59", clock.text);
-		Host.Seconds(1);
+		// Read every frame, the clock goes from 00:59 straight to 01:00.
+		for (int frame = 0; frame < 60 && clock.text == "00:59"; frame++) Host.Frames(1);
 		Assert.Equal("01:00", clock.text);
 	}
 
