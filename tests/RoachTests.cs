@@ -91,8 +91,8 @@ public class RoachTests : GameTest
 	[Fact]
 	public void RightHandButtonsSpeedUpAndSlowDownAndTheTouchStickTurns()
 	{
+		Host.Platform(RuntimePlatform.Android);
 		Roach roach = OnFloor();
-		Object.Instantiate(Resources.Load("Prefabs/UI Android"));
 		Host.Frames(1);
 		// The upper button, 180 px above the bottom right, speeds up; the lower one, 80 px up,
 		// slows down. The first finger pressing a button moves a little and must not steer.

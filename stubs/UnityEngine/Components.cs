@@ -95,7 +95,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate;
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsWebPlayer; } }
+		public static RuntimePlatform platform { get { return Engine.platform; } }
 		public static int loadedLevel { get { return Engine.loadedLevel; } }
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.SceneIndex(name)); }

@@ -26,6 +26,7 @@ namespace UnityEngine
 		internal static int frame, loadedLevel = -1, pendingLevel = -1;
 		internal static AsyncOperation pendingOperation;
 		internal static Action<string, object[]> externalCall;
+		internal static RuntimePlatform platform;
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		internal static void Reset()
@@ -33,7 +34,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects) foreach (Object o in go.components.Cast<Object>().Append(go)) o.destroyed = true;
 			objects.Clear(); invokes.Clear(); routines.Clear(); scenes.Clear(); assets.Clear(); toDestroy.Clear(); nextFrame.Clear();
 			building = false; time = deltaTime = 0f; timeScale = 1f; frame = 0; loadedLevel = pendingLevel = -1; pendingOperation = null;
-			Input.Reset(); GUIState.Reset(); PlayerPrefs.DeleteAll(); Physics.overlaps.Clear();
+			platform = RuntimePlatform.WindowsWebPlayer; Input.Reset(); GUIState.Reset(); PlayerPrefs.DeleteAll(); Physics.overlaps.Clear();
 			Host.Sounds.Clear(); Host.Errors.Clear();
 		}
 
@@ -393,6 +394,7 @@ namespace UnityEngine
 			foreach (GameObject g in go.Subtree()) { g.inScene = false; Engine.objects.Remove(g); }
 		}
 		public static void Page(Action<string, object[]> page) { Engine.externalCall = page; }
+		public static void Platform(RuntimePlatform platform) { Engine.platform = platform; }
 		public static void OnNextFrame(Action action) { Engine.nextFrame.Add(action); }
 
 		public static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
