@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The start: opens the hosting page, loads the title screen, picks "Fácil", holds Up until the
-/// roach has eaten the crumbs and left the kitchen, then quits and starts the game again to
-/// continue, printing at each step what the screen shows and what the page keeps.
+/// roach has eaten the crumbs and left the kitchen, then quits and loads the game again (its
+/// statics fresh, as a reload of the page leaves them) to continue, printing at each step what the
+/// screen shows and what the page keeps.
 /// </summary>
 public static class Program
 {
@@ -47,14 +48,33 @@ public static class Program
 		Host.Click("Continue");
 		Host.Frames(3);
 		Show("Continued");
+		Console.WriteLine("   Difficulty: " + StatsManager.GameDificult);
 	}
 
 	static void Start()
 	{
 		Host.Reset();
+		FreshStatics();
 		Scenes.Register();
 		Application.LoadLevel("Start");
 		Host.Frames(3);
+	}
+
+	/// <summary>
+	/// The game's statics back at the values a new load of the page gives them: the difficulty, the
+	/// next level, the roach's input, the attractions played and paid, the open window and store.
+	/// </summary>
+	public static void FreshStatics()
+	{
+		StatsManager.GameDificult = StatsManager.Dificult.Medio;
+		StatsManager.nextLevelName = null;
+		Roach.suspendInput = false;
+		Roach.currentSpeed = Roach.rotationSpeed = 0;
+		Cucaracha.PagoPista = EndFiesta.PlayedDarts = EndFiesta.PlayedTobogan = EndFiesta.PlayedJumping = false;
+		TiendaAlerta.FirstTimeInStore = true;
+		TiendaAlerta.EnteredStore = false;
+		GUIWindow.currentWindow = null;
+		StoreController.Instance = null;
 	}
 
 	static void Show(string step)

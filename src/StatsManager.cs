@@ -114,6 +114,7 @@ public class StatsManager : MonoBehaviour {
     }
 	
 	public void SaveGameProgress() {
+        gameProgress.currentDificult = GameDificult;
         string gpStr = StateToString();
 
         // Sends the XML progress and score to the hosting page so the game can be resumed after a
@@ -144,6 +145,7 @@ public class StatsManager : MonoBehaviour {
             gameProgress.takenKeyObjects[i] = false;
         }
         PlayerPrefs.DeleteAll();
+        UpdateGUI();
 	}
 
     /// <summary>
@@ -390,6 +392,7 @@ public class StatsManager : MonoBehaviour {
     
     public void SetSave(string saved){
         RestoreStateFromString(saved);
+        PlayerPrefs.SetString("Dificult", gameProgress.currentDificult.ToString());
         UpdateGUI();
         continueGame = true;
     }

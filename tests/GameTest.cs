@@ -18,9 +18,7 @@ public abstract class GameTest
 		HostingPage.SavedProgress = null;
 		HostingPage.ReportedScores.Clear();
 		Random.seed = 7;
-		Roach.suspendInput = false;
-		Roach.currentSpeed = Roach.rotationSpeed = 0;
-		StatsManager.GameDificult = StatsManager.Dificult.Medio;
+		Program.FreshStatics();
 	}
 
 	protected static StatsManager Stats { get { return StatsManager.Instance; } }

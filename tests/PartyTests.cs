@@ -10,9 +10,6 @@ public abstract class PartyTest : GameTest
 	protected PartyTest()
 	{
 		Assert.NotNull(Stats);
-		TiendaAlerta.EnteredStore = false;
-		TiendaAlerta.FirstTimeInStore = true;
-		Cucaracha.PagoPista = EndFiesta.PlayedDarts = EndFiesta.PlayedTobogan = EndFiesta.PlayedJumping = false;
 	}
 
 	protected static Roach Level()

@@ -18,10 +18,12 @@ public class StartTests : GameTest
 		Assert.Equal(0, Stats.crumbles);
 
 		Stats.crumbles = 5;
+		Stats.lifes = 0;
 		Host.Click("Fácil");
 		Host.Frames(3);
 		Assert.Equal(StatsManager.Dificult.Facil, StatsManager.GameDificult);
-		Assert.Equal(0, Stats.crumbles);
+		Assert.Equal("0/119", Stats.crumblesText.text);
+		Assert.Equal(4, Lives);
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Null(GameObject.Find("Start Screen"));
 	}
@@ -42,7 +44,7 @@ public class StartTests : GameTest
 	public void PageKeepsTheProgressThroughAReloadAndQuittingSavesIt()
 	{
 		Load("Start", 3);
-		Host.Click("Medio");
+		Host.Click("Fácil");
 		Host.Frames(3);
 		Stats.score = 5;
 		Host.Hold(KeyCode.UpArrow);
@@ -54,14 +56,20 @@ public class StartTests : GameTest
 		Assert.Contains("<crumbles>3</crumbles>", HostingPage.SavedProgress);
 		Assert.Contains("<score>5</score>", HostingPage.SavedProgress);
 		Assert.Contains("<currentLevelName>Cocina</currentLevelName>", HostingPage.SavedProgress);
+		Assert.Contains("<currentDificult>Facil</currentDificult>", HostingPage.SavedProgress);
 
+		// A reload of the page: a new engine, the game's statics fresh, the title screen first.
 		Host.Reset();
+		Program.FreshStatics();
 		Scenes.Register();
-		Load("Start", 3);
+		Application.LoadLevel("Start");
+		Host.Frames(3);
 		Assert.True(Host.Shows("Continue"));
 		Host.Click("Continue");
 		Host.Frames(3);
 		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(StatsManager.Dificult.Facil, StatsManager.GameDificult);
+		Assert.Equal(3, Stats.crumbles);
 		Assert.Equal("3/116", Stats.crumblesText.text);
 
 		Stats.crumbles = 9;

@@ -114,6 +114,7 @@ namespace UnityEngine
 		static Dictionary<string, string> values = new Dictionary<string, string>();
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static string GetString(string key) { return values.TryGetValue(key, out string v) ? v : string.Empty; }
+		public static void SetString(string key, string value) { values[key] = value; }
 		public static void DeleteAll() { values.Clear(); }
 	}
 
