@@ -410,7 +410,7 @@ public class GUIWindow : MonoBehaviour {
 		if (allOk) {
 			AllOk();
 			// Points and crumbles are given once: after allOk the fields are read-only and neither
-			// the button nor Return evaluates again.
+			// the button, Return nor a focus move evaluates again.
 			StatsManager.Instance.crumbles += questionParameters.crumbleValue;
 			StatsManager.Instance.score += points;
 			StatsManager.Instance.AddToAnsweredQuestionsList(gameObject.name);
@@ -557,7 +557,7 @@ public class GUIWindow : MonoBehaviour {
 		}
 		
 		// Only allow evaluation if there is a text input and the index changed
-		if (evaluateInputs && currentTextInputIndex != previousTextInputIndex && previousTextInputIndex > -1) {
+		if (evaluateInputs && !allOk && currentTextInputIndex != previousTextInputIndex && previousTextInputIndex > -1) {
 			EvaluateTextInput(previousTextInputIndex);
 		}
 		

@@ -61,6 +61,23 @@ public class WindowTests : GameTest
 	}
 
 	[Fact]
+	public void MovingTheFocusAfterTheRightAnswersPaysNoMore()
+	{
+		Assert.NotNull(Stats);
+		GUIWindow window = Window<GUIWindow>("Dos preguntas", GUIWindow.Types.Message, Item(ContentItem.Types.TextInput, "4"), Item(ContentItem.Types.TextInput, "8"));
+		window.questionParameters.crumbleValue = 5;
+		window.Enable();
+		Host.Seconds(0.5f);
+		Answer("4");
+		Host.Focus("TextInput1");
+		Answer("8");
+		Assert.Equal(5, Stats.crumbles);
+		Host.Focus("TextInput0");
+		Host.Frames(2);
+		Assert.Equal(5, Stats.crumbles);
+	}
+
+	[Fact]
 	public void SpaceAndTheDismissButtonCloseMessagesAlertsLeaveTheRoachFreeAndShownWindowsStayShut()
 	{
 		Assert.NotNull(Stats);
