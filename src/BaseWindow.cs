@@ -37,6 +37,8 @@ public class BaseWindow : MonoBehaviour
 	public void Disable()
 	{
 		StopAllCoroutines();
+		// Drops pending Invoke calls, such as a delayed Disable, before shrinking.
+		CancelInvoke();
 		StartCoroutine(ShrinkCoroutine());
 	}
 

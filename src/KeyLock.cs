@@ -18,6 +18,8 @@ public class KeyLock : MonoBehaviour
 		}
 
 		StatsManager.Instance.AddToSolvedKeyLocksList(keyId);
+		// The used key stays recorded as taken, so it is not laid out in the level again.
+		StatsManager.Instance.SetTakenKeyObjectState(keyId, true);
 		if (scriptWithMethodToInvoke != null)
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0);

@@ -103,6 +103,7 @@ public static class ProjectAssets
 		SideButton(panel, "Pause", stats.gameObject);
 		SideButton(panel, "Play", stats.gameObject);
 		SideButton(panel, "Quit", panel);
+		SideButton(panel, "Enable", inventory.gameObject);
 		CosasButton cosas = Child(root, "Cosas Button").AddComponent<CosasButton>();
 		cosas.Cosas = Child(root, "Cosas").AddComponent<Animation>();
 

@@ -43,7 +43,7 @@ public class KeyTests : GameTest
 	public void PickedKeyGoesToTheInventoryAndOpensItsLockOnly()
 	{
 		Assert.NotNull(Stats);
-		KeyObject key2 = null, key3 = null;
+		KeyObject key2 = null, key3 = null, key4 = null;
 		KeyLock lock2 = null, lock3 = null;
 		Host.Build(() =>
 		{
@@ -54,6 +54,7 @@ public class KeyTests : GameTest
 			camera.transform.position = new Vector3(0, 1, -2);
 			key2 = Key(2, new Vector3(0, 0.3f, 1));
 			key3 = Key(3, new Vector3(0, 0.3f, 3));
+			key4 = Key(4, new Vector3(0, 0.3f, 5));
 			lock2 = Lock(2, new Vector3(-1, 1, 4));
 			lock3 = Lock(3, new Vector3(1, 1, 4));
 		});
@@ -89,8 +90,13 @@ public class KeyTests : GameTest
 		Assert.Equal("OK Beep", Host.Sounds.Last());
 		Assert.Equal(-1, Stats.currentKeyObject);
 		Assert.True(Stats.SolvedKeyLocksListContains(2));
-		Assert.False(Stats.TakenKeyObjectState(2));
+		Assert.True(Stats.TakenKeyObjectState(2));
 		Assert.DoesNotContain(Host.Drawn, r => r.kind == "texture" && r.text == "Key 2");
+
+		// Closing the inventory dropped key 3's pending close: key 4's stays up until its own.
+		WalkInto(key4);
+		Host.Seconds(5.8f);
+		Assert.True(InventoryOpen);
 	}
 
 	[Fact]
@@ -103,7 +109,7 @@ public class KeyTests : GameTest
 		Stats.AddToSolvedKeyLocksList(5);
 		foreach (string key in new[] { "Key 2", "Key 2", "Key 4", "Key 2", "Key 5" })
 		{
-			Stats.inventory.Enable();
+			GameObject.Find("Side Enable").SendMessage("OnClick");
 			Host.Seconds(0.5f);
 			Host.Click(key);
 			Host.Seconds(0.5f);
