@@ -160,8 +160,8 @@ public class ScoreTable : Message
 	}
 	
 	/// <summary>
-	/// Despite the name this is a rounded mean. The balloon count is already in the last cell and
-	/// is added once more, so it counts twice: e.g. points {4,8}, balloons 8 gives round(20/3)=7.
+	/// Despite the name this is the rounded mean of the cells shown, the balloon count being the
+	/// last one: e.g. points {4,8} with 8 balloons gives round(12/2)=6.
 	/// </summary>
 	int GetMedian()
 	{
@@ -170,8 +170,7 @@ public class ScoreTable : Message
 	    {
 	        sum += points[i];
 	    }
-	    sum += StatsManager.Instance.ballons;
-	    int result = (int)Mathf.Round((float)sum / (points.Length + 1));
+	    int result = (int)Mathf.Round((float)sum / points.Length);
 	    return result;
 	}
 }

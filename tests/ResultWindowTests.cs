@@ -84,7 +84,7 @@ public class ResultWindowTests : GameTest
 		WindowTests.Listener listener = table.gameObject.AddComponent<WindowTests.Listener>();
 		table.rowNames = new[] { "Globos" };
 		table.columnNames = new[] { "Ana", "Beto", "Tú" };
-		table.points = new[] { 4, 9, 0 };
+		table.points = new[] { 2, 5, 0 };
 		table.question1text = new[] { "Primera pregunta" };
 		table.question2text = new[] { "Segunda", "pregunta" };
 		table.okAudioClip = Scenes.Clip("OK Beep");
@@ -98,11 +98,11 @@ public class ResultWindowTests : GameTest
 		Answer("6");
 		Assert.Equal("OK Beep", Host.Sounds.Last());
 		Host.Focus("Textfield1");
-		Answer("5");
+		Answer("6");
 		Assert.Equal("Wrong Beep", Host.Sounds.Last());
 		Assert.Equal(0, listener.calls);
-		// The rounded mean the game asks for.
-		Answer("\b7");
+		// The mean of the cells shown: (2 + 5 + 8) / 3.
+		Answer("\b5");
 		Assert.Equal("OK Beep", Host.Sounds.Last());
 		Host.Seconds(0.8f);
 		Assert.Equal(1, listener.calls);
