@@ -27,7 +27,8 @@ public class GlobosManger : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		// Charges 20 on any collider entering, not only the player.
+		// Charges 20 when the player enters, as the other entrances do.
+		if (!other.CompareTag("Player")) return;
 		StatsManager.Instance.gameProgress.maxCrunbles -= 20;
 		StatsManager.Instance.crumbles -= 20;
 		TiketMessage.Enable();

@@ -193,6 +193,9 @@ public class PartyTests : PartyTest
 		});
 		Assert.Equal(19, WalkWith(roach, 19));
 		Assert.Equal(5, WalkWith(roach, 25));
+		Scenes.Box("Caja", new Vector3(1.5f, 0.5f, 3), Vector3.one).AddComponent<Rigidbody>();
+		Host.Frames(1);
+		Assert.Equal(5, Stats.crumbles);
 		Assert.Equal(99, Stats.gameProgress.maxCrunbles);
 		Host.Seconds(0.3f);
 		Assert.True(Host.Shows("Boleto de los globos"));
