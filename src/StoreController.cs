@@ -264,9 +264,8 @@ public class StoreController : MonoBehaviour {
 			StoreExitRequirements.Enable();
 		}
 		
-		// The exit button appears only when more than 7 products are taken; exactly 7 neither
-		// reminds nor allows leaving.
-		if(takenProductsCount > 7)
+		// The exit button appears once 7 products are taken, when the reminder stops.
+		if(takenProductsCount >= 7)
 		{	
 			
 			if(GUI.Button(new Rect(0, Screen.height - 60, 160, 60), salirButton, "label" ) ) 

@@ -22,7 +22,7 @@ public class StoreTests : PartyTest
 		store.salirButton = new Texture { name = "Salir" };
 		store.okAudioClip = Scenes.Clip("Ok");
 		store.errorAudioClip = Scenes.Clip("Error");
-		store.StoreExitRequirements = Ticket("Lleva 8 productos");
+		store.StoreExitRequirements = Ticket("Lleva 7 productos");
 		store.StoreExitRequirements.showOnce = false;
 		store.sceneManager = new GameObject("Store Exit").AddComponent<SceneManager>();
 		store.sceneManager.nextLevelName = "Cocina";
@@ -153,21 +153,21 @@ public class StoreTests : PartyTest
 	}
 
 	[Fact]
-	public void StoreRemindsEveryFiftySecondsUntilEightProductsThenShowsTheExitAndTheLockHidesFromThree()
+	public void StoreRemindsEveryFiftySecondsUntilSevenProductsThenShowsTheExitAndTheLockHidesFromThree()
 	{
 		TiendaAlerta.FirstTimeInStore = false;
 		Host.Build(Store);
 		Host.Seconds(50.5f);
-		Assert.True(Host.Shows("Lleva 8 productos"));
+		Assert.True(Host.Shows("Lleva 7 productos"));
 		Host.Press(KeyCode.Space);
 		Host.Seconds(50.5f);
-		Assert.True(Host.Shows("Lleva 8 productos"));
+		Assert.True(Host.Shows("Lleva 7 productos"));
 		Host.Press(KeyCode.Space);
 		Host.Seconds(0.5f);
 
 		// One lock is placed when two products are taken, another at three.
 		StoreProductLock[] locks = new StoreProductLock[2];
-		for (int id = 0; id < 8; id++)
+		for (int id = 0; id < 7; id++)
 		{
 			Stats.SetTakenStoreProductState(id, true);
 			if (id == 1 || id == 2)
@@ -178,7 +178,7 @@ public class StoreTests : PartyTest
 		Assert.True(locks[0].gameObject.activeSelf);
 		Assert.False(locks[1].gameObject.activeSelf);
 		Host.Seconds(50);
-		Assert.False(Host.Shows("Lleva 8 productos"));
+		Assert.False(Host.Shows("Lleva 7 productos"));
 		Host.Click("Salir");
 		Host.Seconds(1.1f);
 		Assert.Equal(3, Application.loadedLevel);
