@@ -11,8 +11,8 @@ public class DancingRoach : OptimizedGameObject
 
     private void NewMove()
     {
-        // The integer overload excludes the maximum, so this picks Baile1 through Baile5.
-        this.move = Random.Range(1, 6);
+        // The integer overload excludes the maximum, so this picks Baile1 through Baile6.
+        this.move = Random.Range(1, 7);
         string animation = "Baile" + this.move;
         this.myAnimation.CrossFade(animation);
         this.dir = Random.Range(0, 360);

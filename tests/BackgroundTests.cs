@@ -39,14 +39,14 @@ public class BackgroundTests : GameTest
 
 		HashSet<string> moves = new HashSet<string>();
 		List<Vector3> starts = null;
-		for (int second = 0; second < 30; second++)
+		for (int second = 0; second < 60; second++)
 		{
 			Host.Seconds(1);
 			starts = starts ?? Agents().Select(a => a.transform.position).ToList();
 			moves.Add(Enumerable.Range(1, 6).Select(i => "Baile" + i).Single(n => dancer.GetComponent<Animation>().IsPlaying(n)));
 		}
 
-		Assert.True(moves.Count > 1, "the dancer keeps one move");
+		Assert.Equal(6, moves.Count);
 		Assert.True(talker.GetComponent<Animation>().IsPlaying("Platica1") || talker.GetComponent<Animation>().IsPlaying("Platica2"));
 		Assert.True(jumper.GetComponent<Animation>().IsPlaying("Brinco"));
 		Assert.Equal(4, Agents().Count());
