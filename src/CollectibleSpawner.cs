@@ -34,9 +34,9 @@ public class CollectibleSpawner : MonoBehaviour
 	            cloneData[i].pickedUp = temp[i];
 	        }
 	        
-	        // When respawning is on, saved state is read and then cleared so every crumb comes
-	        // back.
-	        if(respawnIfOutOfCrumbles)
+	        // When respawning is on and the player is out of crumbles, saved state is read and then
+	        // cleared so every crumb comes back.
+	        if(respawnIfOutOfCrumbles && StatsManager.Instance.outOfCrumbles)
 	        {
 	            StatsManager.Instance.outOfCrumbles = false;
 	            for(int i = 0; i < temp.Length; i++)

@@ -28,16 +28,23 @@ public class CrumbTests : GameTest
 		Load("Cocina");
 		Assert.Equal(new[] { false, false, true }, Shown(GameObject.Find("Cocina Crumbs").transform));
 
-		CollectibleSpawner respawning = null;
-		Host.Build(() =>
+		CollectibleSpawner Respawning()
 		{
-			respawning = new GameObject("Cocina Crumbs").AddComponent<CollectibleSpawner>();
-			respawning.respawnIfOutOfCrumbles = true;
-			respawning.objectToClone = Scenes.Crumb();
-			respawning.cloneData.AddRange(Enumerable.Range(0, 3).Select(i => new CollectibleSpawner.CloneData { position = new Vector3(5, 0.3f, i) }));
-		});
+			CollectibleSpawner spawner = null;
+			Host.Build(() =>
+			{
+				spawner = new GameObject("Cocina Crumbs").AddComponent<CollectibleSpawner>();
+				spawner.respawnIfOutOfCrumbles = true;
+				spawner.objectToClone = Scenes.Crumb();
+				spawner.cloneData.AddRange(Enumerable.Range(0, 3).Select(i => new CollectibleSpawner.CloneData { position = new Vector3(5, 0.3f, i) }));
+			});
+			Host.Frames(1);
+			return spawner;
+		}
+		// While the player still has crumbles, a respawning spawner keeps the eaten ones eaten.
+		Assert.Equal(new[] { false, false, true }, Shown(Respawning().transform));
 		Stats.outOfCrumbles = true;
-		Host.Frames(1);
+		CollectibleSpawner respawning = Respawning();
 		Assert.Equal(new[] { true, true, true }, Shown(respawning.transform));
 		Assert.Equal(new[] { false, false, false }, Stats.TakenCrumblesStatesFor("Cocina Crumbs"));
 		Assert.False(Stats.outOfCrumbles);
