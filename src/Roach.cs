@@ -112,7 +112,8 @@ public class Roach : OptimizedGameObject
             // The EnemyArea trigger is a child of the enemy, so the message goes to its parent.
             other.transform.parent.SendMessage("EnteredArea");                 
         }
-        if (other.CompareTag("Enemy"))
+        // A roach already dead (or waiting for the time-up death) does not die again.
+        if (other.CompareTag("Enemy") && !dead)
         {
             other.SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
             Die();
@@ -237,17 +238,17 @@ public class Roach : OptimizedGameObject
             Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.forward * direction), Color.green);
             if(front.collider.CompareTag("ClimbableWall") || front.collider.CompareTag("Floor"))
             {
-                // Tilts up toward the hit normal over several frames, then steps forward to begin
-                // climbing.
+                // Tilts up toward the hit normal over several frames, then steps toward the surface
+                // (backward when backing up) to begin climbing.
                 myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.FromToRotation(myTransform.up,front.normal) * myTransform.rotation,
                                                                Time.deltaTime * 20f);
-                myTransform.Translate(Vector3.forward * Time.deltaTime * 5f);
+                myTransform.Translate(Vector3.forward * Time.deltaTime * 5f * direction);
                 if(Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward * direction), out front, 0.5f))
                 {
                     // Re-probe after the step and park the roach 0.4 units short of the surface so
                     // it never enters it.
                     myTransform.position = front.point;
-                    myTransform.Translate(-Vector3.forward * 0.4f);
+                    myTransform.Translate(-Vector3.forward * 0.4f * direction);
                 }
             }
             else
@@ -281,7 +282,7 @@ public class Roach : OptimizedGameObject
                 {
                     myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.FromToRotation(myTransform.up, hit2.normal) * myTransform.rotation,
                                                                    Time.deltaTime * 20f);
-                    myTransform.Translate(Vector3.forward * Time.deltaTime * 5f);
+                    myTransform.Translate(Vector3.forward * Time.deltaTime * 5f * direction);
                 }
             }
             else if(touching)
@@ -292,7 +293,7 @@ public class Roach : OptimizedGameObject
                 {
                     myTransform.rotation = Quaternion.Lerp(myTransform.rotation, Quaternion.FromToRotation(myTransform.up, hit1.normal) * myTransform.rotation,
                                     Time.deltaTime * 20f);
-                    myTransform.Translate(Vector3.forward * Time.deltaTime * 5f);   
+                    myTransform.Translate(Vector3.forward * Time.deltaTime * 5f * direction);   
                 }
             }       
         }

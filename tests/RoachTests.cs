@@ -80,6 +80,18 @@ public class RoachTests : GameTest
 			Assert.Equal(0.3f, deflected.transform.position.y, 2);
 		}
 		Assert.True(deflected.transform.position.x > 2, "the roach was not deflected along the wall");
+
+		// Backing up into the wall climbs it backward, never inside it.
+		Host.Reset();
+		Scenes.Register();
+		Roach backer = OnFloor(180, "ClimbableWall");
+		Host.Hold(KeyCode.DownArrow);
+		for (int frame = 0; frame < 120; frame++)
+		{
+			Host.Frames(1);
+			Assert.False(Mathf.Abs(backer.transform.position.z - 3) < 0.5f && backer.transform.position.y < 2, "the roach is inside the wall");
+		}
+		Assert.True(backer.transform.position.z > 4, "the roach did not back over the wall");
 	}
 
 	static void Touch(int finger, float x, float y, TouchPhase phase, float seconds)
@@ -131,6 +143,8 @@ public class RoachTests : GameTest
 		Assert.False(Host.Shows("Se acabó el tiempo"));
 		Host.Seconds(0.3f);
 		Assert.True(Host.Shows("Se acabó el tiempo"));
+		// An enemy touching the roach while its death is due takes no life of its own.
+		Host.Build(() => Scenes.Box("Rata", roach.transform.position, Vector3.one, "Enemy", true));
 		Host.Seconds(2.8f);
 		Assert.Equal(4, Lives);
 		Host.Seconds(0.2f);
