@@ -54,6 +54,8 @@ public class RoachAgent : OptimizedGameObject
     {
         if (other.CompareTag("Player"))
         {
+            // The pending change is dropped, so one self-rescheduling chain runs at a time.
+            base.CancelInvoke("SetRandomDirectionAndSpeed");
             this.SetRandomDirectionAndSpeed();
         }
     }

@@ -56,6 +56,37 @@ public class BackgroundTests : GameTest
 		Assert.Equal(UISprite.Type.Tiled, new GameObject("Tiles").AddComponent<UITiledSprite>().type);
 	}
 
+	[Fact]
+	public void AWandererMetOftenStillChangesItsWayAtMostOnceASecond()
+	{
+		RoachAgent agent = null;
+		GameObject player = null;
+		Host.Build(() =>
+		{
+			Scenes.Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(400, 1, 400));
+			agent = new GameObject("Agent", typeof(Animation), typeof(AudioSource), typeof(BoxCollider), typeof(RoachAgent)).GetComponent<RoachAgent>();
+			agent.GetComponent<BoxCollider>().isTrigger = true;
+			player = Scenes.Box("Roach", new Vector3(0, 0, -50), Vector3.one, "Player");
+			player.AddComponent<Rigidbody>();
+		});
+		for (int visit = 0; visit < 5; visit++)
+		{
+			player.transform.position = agent.transform.position;
+			Host.Frames(1);
+			player.transform.position = new Vector3(0, 0, -50);
+			Host.Frames(1);
+		}
+		int changes = 0;
+		float speed = agent.currentSpeed;
+		for (int frame = 0; frame < 1200; frame++)
+		{
+			Host.Frames(1);
+			changes += agent.currentSpeed != speed ? 1 : 0;
+			speed = agent.currentSpeed;
+		}
+		Assert.InRange(changes, 1, 20);
+	}
+
 	static IEnumerable<RoachAgent> Agents()
 	{
 		return (RoachAgent[])Object.FindObjectsOfType(typeof(RoachAgent));
