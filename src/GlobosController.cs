@@ -100,7 +100,7 @@ public class GlobosController : MonoBehaviour {
 
 		if(Input.GetMouseButtonUp(0))
 		{
-			if(bullet == null)
+			if(bullet == null && bulletCount > 0)
 			{
 				EndPos = Input.mousePosition;
 				Distance = Vector2.Distance(StartPos, EndPos);
@@ -112,8 +112,8 @@ public class GlobosController : MonoBehaviour {
 					bulletStartTime = Time.time;
 					bullet = Instantiate(bulletPrefab, transform.position, Quaternion.identity) as GameObject;
 					bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-					// shake.x is used for both axes here, as in the keyboard shot.
-					Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x + shake.x, (crosshairPos.y + shake.x)));
+					// Aims where OnGUI draws the crosshair, shake included.
+					Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x + shake.x, (crosshairPos.y - shake.y)));
 					// The target point lies 32 units along the aim ray.
 					bulletEndPos = ray.GetPoint(32f);
 					AudioSource.PlayClipAtPoint(shotAudioClip, transform.position);
@@ -145,10 +145,10 @@ public class GlobosController : MonoBehaviour {
 		}
 		
 		if(Input.GetKey(KeyCode.UpArrow)) {
-			crosshairPos.y -= 500 * Time.deltaTime;
+			crosshairPos.y += 500 * Time.deltaTime;
 		}
 		if(Input.GetKey(KeyCode.DownArrow)) {
-			crosshairPos.y += 500 * Time.deltaTime;
+			crosshairPos.y -= 500 * Time.deltaTime;
 		}
 		
 		// Only one dart may be in flight at a time.
@@ -156,9 +156,9 @@ public class GlobosController : MonoBehaviour {
 			bulletStartTime = Time.time;
 			bullet = Instantiate(bulletPrefab, transform.position, Quaternion.identity) as GameObject;
 			bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-			// The y axis is flipped here, unlike the swipe shot, which uses mouse coordinates
-			// directly.
-			Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x + shake.x, Screen.height - (crosshairPos.y + shake.x)));
+			// The crosshair has its origin at the bottom, as the mouse has, so as in the swipe shot
+			// y is not flipped.
+			Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x + shake.x, crosshairPos.y - shake.y));
 			bulletEndPos = ray.GetPoint(32f);
 			AudioSource.PlayClipAtPoint(shotAudioClip, transform.position);
 			bulletCount--;

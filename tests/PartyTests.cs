@@ -211,6 +211,9 @@ public class PartyTests : PartyTest
 			balloon = Scenes.Box("Globo", new Vector3(0, 4, 16), new Vector3(3, 8, 2), "Untagged", true);
 			balloon.AddComponent<MeshRenderer>();
 			balloon.AddComponent<Globo>().ballonPopAudioClip = Scenes.Clip("Pop");
+			GameObject high = Scenes.Box("Globo alto", new Vector3(0, 13, 16), new Vector3(10, 8, 2), "Untagged", true);
+			high.AddComponent<MeshRenderer>();
+			high.AddComponent<Globo>();
 			game = new GameObject("Dardos").AddComponent<GlobosController>();
 			game.store = new GameObject("Tablero");
 			game.bulletPrefab = dart;
@@ -234,14 +237,19 @@ public class PartyTests : PartyTest
 		Host.Seconds(0.3f);
 		Assert.False(balloon);
 
+		// A click too short to throw puts the crosshair high up; Space throws there, not at its mirror.
+		Host.MouseMove(new Vector2(512, 700));
+		Host.MouseClick(0);
+		Host.Frames(2);
 		Host.Press(KeyCode.Space);
 		Host.Seconds(0.8f);
+		Assert.Equal(2, Stats.ballons);
 		Assert.Equal("0", Stats.crumblesText.text);
 		Assert.False(game.gameObject.activeSelf);
 		Host.Seconds(1.5f);
 		Assert.Equal(3, Application.loadedLevel);
 		Assert.Equal("5/94", Stats.crumblesText.text);
-		Assert.Equal(1, Stats.ballons);
+		Assert.Equal(2, Stats.ballons);
 	}
 
 	static EndFiesta Party()
