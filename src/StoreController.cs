@@ -151,8 +151,8 @@ public class StoreController : MonoBehaviour {
 					bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 					
 					
-					// Mouse positions already have their origin at the bottom, so unlike the Space
-					// shot no y flip is used here.
+					// Mouse positions have their origin at the bottom, as the crosshair has, so no y
+					// flip is used here.
 					Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x, crosshairPos.y));
 					bulletEndPos = ray.GetPoint(32f);
 				
@@ -201,14 +201,13 @@ public class StoreController : MonoBehaviour {
 		
 		if (Input.GetKey(KeyCode.UpArrow))
 		{
-			// The keyboard crosshair y uses a top-down origin, which is why the Space shot flips
-			// it with Screen.height.
-			crosshairPos.y -= 500 * Time.deltaTime;
+			// The crosshair y has its origin at the bottom, as mouse positions do, so Up adds.
+			crosshairPos.y += 500 * Time.deltaTime;
 		}
 		
 		if (Input.GetKey(KeyCode.DownArrow))
 		{
-			crosshairPos.y += 500 * Time.deltaTime;			
+			crosshairPos.y -= 500 * Time.deltaTime;			
 		}
 		
 		if (Input.GetKey(KeyCode.Space) && bullet == null)
@@ -219,7 +218,7 @@ public class StoreController : MonoBehaviour {
 			bullet = Instantiate(bulletPrefab, transform.position, Quaternion.identity) as GameObject;
 			bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 			
-			Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x, Screen.height - crosshairPos.y));
+			Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x, crosshairPos.y));
 			bulletEndPos = ray.GetPoint(32f);
 		
 			AudioSource.PlayClipAtPoint(shotAudioClip, transform.position);

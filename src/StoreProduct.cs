@@ -152,9 +152,10 @@ public class StoreProduct : OptimizedGameObject
         GUI.skin = StoreController.Instance.guiSkin;
         GUI.color = Color.white;
         
-        // Keeps the scale above zero so ScaleAroundPivot never gets a zero factor.
+        // Keeps the scale above zero so ScaleAroundPivot never gets a zero factor. The screen ratio
+        // is already in the sizes, so only the grow or shrink scale is applied here.
         scale = Mathf.Max(scale, 0.001f);
-        GUIUtility.ScaleAroundPivot(new Vector2(scale * (Screen.width / 1024.0f), scale * (Screen.width / 1024.0f)), center);
+        GUIUtility.ScaleAroundPivot(new Vector2(scale, scale), center);
 
         Rect rect = new Rect(center.x - (size.x / 2), center.y - (size.y / 2), size.x, size.y);
 
@@ -176,8 +177,8 @@ public class StoreProduct : OptimizedGameObject
 			labelString = string.Empty;
 		}
 
-		// A grabOnce product is marked taken as soon as the card is drawn, without an answer.
-		if(grabOnce) {
+		// A grabOnce product is marked taken, once, as soon as the card is drawn, without an answer.
+		if(grabOnce && !StatsManager.Instance.TakenStoreProductState(id)) {
             AddCheckMark();
 		}
 
@@ -191,7 +192,8 @@ public class StoreProduct : OptimizedGameObject
 				GUI.FocusControl("TextField0");
 			}
 
-			if(Event.current.isKey && Event.current.keyCode == KeyCode.Return) {
+			// Once the right answer is in, Return is not evaluated again.
+			if(Event.current.isKey && Event.current.keyCode == KeyCode.Return && !ok) {
 				// Unparsable input clears the field and stores -1, which suppresses the label but
 				// still counts as a wrong answer unless answer[0] is -1.
 				try { answerInt[0] = int.Parse(answerStr[0]); }
@@ -215,6 +217,7 @@ public class StoreProduct : OptimizedGameObject
 						checkTextureRect = new Rect (textFieldRect.x, textFieldRect.y - 60, textFieldRect.width, textFieldRect.height * 3);
 
                         AddCheckMark();
+						ok = true;
 					}
 					else {
 						AudioSource.PlayClipAtPoint(StoreController.Instance.errorAudioClip, StoreController.Instance.transform.position);
@@ -259,7 +262,7 @@ public class StoreProduct : OptimizedGameObject
 
 			labelString = string.Empty + (answerInt[0] * itemCount[0] + answerInt[1] * itemCount[1]);
 
-			if(Event.current.isKey && Event.current.keyCode == KeyCode.Return) {
+			if(Event.current.isKey && Event.current.keyCode == KeyCode.Return && !ok) {
 				// The two-item case accepts any combination whose total is 32, e.g. 2*10 + 3*4;
 				// the answer array is not consulted here.
 				if(answerInt[0] * itemCount[0] + answerInt[1] * itemCount[1] == 32) {
@@ -269,6 +272,7 @@ public class StoreProduct : OptimizedGameObject
 					checkTexture = StoreController.Instance.checkTexture;
                     checkTextureRect = new Rect(textFieldRect.x, textFieldRect.y - 60, textFieldRect.width, textFieldRect.height * 3);
 					AddCheckMark();
+					ok = true;
 				}
 				else {
 					AudioSource.PlayClipAtPoint(StoreController.Instance.errorAudioClip, StoreController.Instance.transform.position);

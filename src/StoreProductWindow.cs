@@ -131,7 +131,8 @@ public class StoreProductWindow : GUIWindow
 						AudioSource.PlayClipAtPoint(wrongBeep,Vector3.zero);
 					}
 					
-					if (guiWindowContent.items[guiWindowContent.items.Count - 3].text == "32")
+					// The check mark, a child, shows the counter is done, so a later Return pays no more.
+					if (guiWindowContent.items[guiWindowContent.items.Count - 3].text == "32" && transform.childCount == 0)
 					{
 						AddCheckMark();
 					

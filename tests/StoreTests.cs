@@ -110,6 +110,9 @@ public class StoreTests : PartyTest
 		Answer("\b4");
 		Assert.Contains("Ok", Host.Sounds);
 		Assert.True(Stats.TakenStoreProductState(3));
+		// Return again before the card closes adds nothing.
+		Host.Press(KeyCode.Return);
+		Host.Frames(1);
 		Assert.Equal(1, GameObject.Find("Card 3").transform.childCount);
 		Host.Seconds(1.5f);
 		Assert.False(Host.Shows("Card 3"));
@@ -149,7 +152,28 @@ public class StoreTests : PartyTest
 		Assert.True(Host.Shows("32"));
 		Assert.Contains("OK Beep", Host.Sounds);
 		Assert.True(Stats.TakenStoreProductState(5));
+		Host.Press(KeyCode.Return);
+		Host.Frames(1);
 		Assert.Equal(2, Stats.crumbles);
+		Host.Seconds(1.5f);
+
+		// A click too short to throw puts the crosshair high up; Space throws there, at a card
+		// taken, once, as soon as it shows.
+		StoreProduct high = null;
+		Host.Build(() =>
+		{
+			GameObject check = new GameObject("Check");
+			Host.MakePrefab(check);
+			high = Card(0, 6, check, 8);
+			high.transform.position = new Vector3(0, 14, 15);
+			high.grabOnce = true;
+		});
+		Host.MouseMove(new Vector2(512, 700));
+		Host.MouseClick(0);
+		Host.Frames(2);
+		Throw();
+		Assert.True(Host.Shows("Card 6"));
+		Assert.Equal(1, high.transform.childCount);
 	}
 
 	[Fact]
