@@ -102,7 +102,9 @@ public class ScoreTable : Message
 		GUILayout.EndHorizontal();
 		
 		Event e = Event.current;
-	    if(e.isKey && e.keyCode == KeyCode.Return)
+	    // Once both answers are right, Return is not evaluated again, so the close and the method
+	    // are scheduled once.
+	    if(e.isKey && e.keyCode == KeyCode.Return && !(ok1 && ok2))
 	    {
 	        if(GUI.GetNameOfFocusedControl() == "Textfield0")
 	        {

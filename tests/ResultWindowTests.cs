@@ -104,6 +104,8 @@ public class ResultWindowTests : GameTest
 		// The mean of the cells shown: (2 + 5 + 8) / 3.
 		Answer("\b5");
 		Assert.Equal("OK Beep", Host.Sounds.Last());
+		// Return again before the table closes schedules nothing more.
+		Host.Press(KeyCode.Return);
 		Host.Seconds(0.8f);
 		Assert.Equal(1, listener.calls);
 		Assert.False(Host.Shows("Tú") || Roach.suspendInput);
