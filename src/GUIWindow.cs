@@ -114,9 +114,10 @@ public class GUIWindow : MonoBehaviour {
 		
 		textInputs.Clear();
 		// One slot per content item, not per text input, so textInputs[n] lines up with items[n].
-		// This loop uses guiWindowContent without the null check above.
-		for (int n=0; n < guiWindowContent.items.Count; n++) {
-			textInputs.Add(string.Empty);
+		if (guiWindowContent != null) {
+			for (int n=0; n < guiWindowContent.items.Count; n++) {
+				textInputs.Add(string.Empty);
+			}
 		}
 		
 
@@ -172,11 +173,12 @@ public class GUIWindow : MonoBehaviour {
 			return;
 		}
 		
-		// Only one window is open at a time, and the previous one starts shrinking. currentWindow
-		// is set only after the grow animation ends.
+		// Only one window is open at a time, and the previous one starts shrinking, even while it
+		// still grows: this one is current from now on.
 		if (currentWindow != null) {
 			currentWindow.Disable();
 		}
+		currentWindow = this;
 		
 		StatsManager.Instance.AddToWindowsShownList(gameObject.name);
 		
@@ -200,7 +202,7 @@ public class GUIWindow : MonoBehaviour {
 		
 		if (type != Types.Alert) {
 			// Alerts leave the player moving, and every other type freezes it. ShrinkCoroutine
-			// always sets suspendInput back to false, even for alerts.
+			// sets suspendInput back to false while this window is current, even for alerts.
 			Roach.suspendInput = true;
 			Roach.currentSpeed = 0;
 			Roach.rotationSpeed = 0;
@@ -262,10 +264,15 @@ public class GUIWindow : MonoBehaviour {
 
 		_scale = 0;
 		windowEnabled = false;
-		Roach.suspendInput = false;
+		// A window that a newer one replaced leaves the roach and currentWindow to it, unless that
+		// one is an alert, which never holds the roach.
+		if (currentWindow == this || (currentWindow != null && currentWindow.type == Types.Alert)) {
+			Roach.suspendInput = false;
+		}
 		disabling = false;
-		// Cleared even if another window was already made current in the meantime.
-		currentWindow = null;
+		if (currentWindow == this) {
+			currentWindow = null;
+		}
 	}
 	
 	protected Color dimColor {

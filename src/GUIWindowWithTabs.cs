@@ -77,10 +77,12 @@ public class GUIWindowWithTabs : MonoBehaviour
 	
 	public void Enable()
 	{	
-		// Closes the current GUIWindow first, so only one window is open at a time.
+		// Closes the current GUIWindow first, so only one window is open at a time; no longer
+		// current, its shrink leaves the roach to this window.
 		if (GUIWindow.currentWindow != null)
 		{
 			GUIWindow.currentWindow.Disable();
+			GUIWindow.currentWindow = null;
 		}
 		
 		gameObject.SetActive(true);

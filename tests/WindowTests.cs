@@ -111,6 +111,20 @@ public class WindowTests : GameTest
 		Assert.False(Host.Shows("Cuidado"));
 		Stats.AddToAnsweredQuestionsList("Pregunta");
 		Assert.False(Window<GUIWindow>("Pregunta", GUIWindow.Types.Message).gameObject.activeSelf);
+
+		// A window opened over another, even one still growing, closes it and keeps the roach.
+		GUIWindow second = Window<GUIWindow>("Otro aviso", GUIWindow.Types.Message, Item(ContentItem.Types.Label, "Adiós"));
+		second.showOnce = false;
+		message.Enable();
+		Host.Seconds(0.5f);
+		second.Enable();
+		Host.Seconds(0.5f);
+		Assert.True(Host.Shows("Adiós") && Roach.suspendInput);
+		message.Enable();
+		Host.Frames(5);
+		second.Enable();
+		Host.Seconds(0.5f);
+		Assert.False(Host.Shows("Hola"));
 	}
 
 	static GUIWindowContent Content(string text)
@@ -131,6 +145,8 @@ public class WindowTests : GameTest
 			help.tabs = new[] { new GUIWindowWithTabs.Tab { tabName = "Mover", guiWindowContent = Content("Usa las flechas") },
 				new GUIWindowWithTabs.Tab { tabName = "Comer", guiWindowContent = Content("Busca migajas") } };
 		});
+		Window<GUIWindow>("Aviso", GUIWindow.Types.Message, Item(ContentItem.Types.Label, "Hola")).Enable();
+		Host.Seconds(0.5f);
 		help.Enable();
 		Host.Seconds(0.5f);
 		Assert.True(Roach.suspendInput && Host.Shows("Usa las flechas"));
