@@ -50,9 +50,8 @@ public class MenuManager : MonoBehaviour {
     private void GetKeyboardInput()
     {
 
-        // GetKey repeats while M is held; the isPlaying check stops the panel toggling every
-        // frame.
-        if (Input.GetKey(KeyCode.M) && !sidePanel.isPlaying) {
+        // One toggle per press of M, and none while the panel is still moving.
+        if (Input.GetKeyDown(KeyCode.M) && !sidePanel.isPlaying) {
 			if(!sidePanelIn) {
 				inTransition = true;
             	sidePanel.Play("SidePanelIn");

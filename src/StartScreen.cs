@@ -102,6 +102,10 @@ public class StartScreen : MonoBehaviour {
 				if(GUI.Button(new Rect(Screen.width * 0.5f - buttonSize.x/2, Screen.height * 0.5f - buttonSize.y/2, buttonSize.x, buttonSize.y), "Continue")) {
 					started = true;
 					StatsManager.nextLevelName = StatsManager.Instance.CurrentLevelName();
+					// As for a new game, the title scene itself is never the level to continue in.
+					if(StatsManager.nextLevelName == "Start") {
+						StatsManager.nextLevelName = "Cocina";
+					}
 					// An unrecognised or missing stored value leaves GameDificult unchanged.
 					switch (PlayerPrefs.GetString ("Dificult")) {
 					case "Dificil":

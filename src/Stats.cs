@@ -30,7 +30,8 @@ public class Stats : MonoBehaviour {
         if (elapsedTime >= 60)
         {
             minutos += 1;
-            startTime = Time.time;
+            // The minute is taken off the start, so the fraction past it is kept.
+            startTime += 60;
             elapsedTime = 0;
         }
 
