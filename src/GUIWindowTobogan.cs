@@ -7,7 +7,7 @@ public class GUIWindowTobogan : GUIWindow {
 		// that asset.
 		guiWindowContent.items[1].text = "tu te comiste " + StatsManager.Instance.toboganCrumbles;
 		// The percentage is calculated out of 40 crumbles, so 10 crumbles gives 25.
-		int crumblePercent = (int)Mathf.Round(((float)StatsManager.Instance.toboganCrumbles / (float)40) * 100);
+		int crumblePercent = (int)Mathf.Round((StatsManager.Instance.toboganCrumbles / 40f) * 100);
 		guiWindowContent.items[6].text = crumblePercent.ToString();
 	}
 }

@@ -73,7 +73,7 @@ public class RoachAgent : OptimizedGameObject
             this.currentSpeed = 0f;
         }
         // Reschedules itself after 1 or 2 seconds, since the integer maximum is excluded.
-        base.Invoke("SetRandomDirectionAndSpeed", (float) Random.Range(1, 3));
+        base.Invoke("SetRandomDirectionAndSpeed", Random.Range(1, 3));
     }
 
     private void Start()

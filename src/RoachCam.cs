@@ -278,7 +278,7 @@ public class RoachCam : MonoBehaviour
 		// su/viewport width = texture width/texture height
 		// if su = texture width/texture height * viewport width/viewport height			
 		float viewportAspectRatio = myCamera.pixelHeight/myCamera.pixelWidth;
-		float textureAspectRatio = (float)wiperTexture.height/(float)wiperTexture.width;
+		float textureAspectRatio = (float)wiperTexture.height/wiperTexture.width;
 		// The UV span is the inverse of scale, so the texture shrinks on screen as wipe rises.
 		float scale = (1 - wipe) * wiperMaxSize * (myCamera.pixelWidth/myCamera.pixelHeight);
 		float su = textureAspectRatio / ( scale * viewportAspectRatio);

@@ -20,7 +20,7 @@ public class UIViewport : MonoBehaviour
             Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
             // Pixel corners become a 0–1 viewport rect. Y starts at bottomRight because screen y
             // grows upward.
-            Rect rect = new Rect(vector.x / ((float) Screen.width), vector2.y / ((float) Screen.height), (vector2.x - vector.x) / ((float) Screen.width), (vector.y - vector2.y) / ((float) Screen.height));
+            Rect rect = new Rect(vector.x / Screen.width, vector2.y / Screen.height, (vector2.x - vector.x) / Screen.width, (vector.y - vector2.y) / Screen.height);
             // Scaling by the rect height keeps world content the same size as at full height.
             // Example: fullSize 1 at height 0.5 gives 0.5.
             float num = this.fullSize * rect.height;
