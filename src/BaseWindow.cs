@@ -54,7 +54,7 @@ public class BaseWindow : MonoBehaviour
 		{
 			t = Time.time - startTime;
 			_scale = AnimationCurve.EaseInOut(0.0f, 0.0f, 0.25f, 1f).Evaluate(t);
-			yield return new WaitForSeconds(0.016666668f);
+			yield return new WaitForSeconds(1/60f);
 		}
 
 		_scale = 1;
@@ -69,7 +69,7 @@ public class BaseWindow : MonoBehaviour
 		{
 			t = Time.time - startTime;
 			_scale = AnimationCurve.EaseInOut(0.0f, 1f, 0.2f, 0.0f).Evaluate(t);
-			yield return new WaitForSeconds(0.016666668f);
+			yield return new WaitForSeconds(1/60f);
 		}
 
 		_scale = 0;

@@ -128,7 +128,7 @@ public class GUIWindowWithTabs : MonoBehaviour
 		{
 			t = Time.time - startTime;
 			_scale = AnimationCurve.EaseInOut(0.0f, 0.0f, 0.25f, 1f).Evaluate(t);
-            yield return new WaitForSeconds(0.016666668f);
+            yield return new WaitForSeconds(1/60f);
 		}
 		
 		enabling = false;
@@ -146,7 +146,7 @@ public class GUIWindowWithTabs : MonoBehaviour
 		{
 			t = Time.time - startTime;
 			_scale = AnimationCurve.EaseInOut(0.0f, 1f, 0.2f, 0.0f).Evaluate(t);
-            yield return new WaitForSeconds(0.016666668f);
+            yield return new WaitForSeconds(1/60f);
 		}
 		
 		_scale = 0;

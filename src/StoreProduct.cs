@@ -92,7 +92,7 @@ public class StoreProduct : OptimizedGameObject
         {
             t = Time.time - startTime;
             scale = growCurve.Evaluate(t);
-            yield return new WaitForSeconds(0.016666668f);
+            yield return new WaitForSeconds(1/60f);
         }
 
         scale = 1;
@@ -108,7 +108,7 @@ public class StoreProduct : OptimizedGameObject
         {
             t = Time.time - startTime;
             scale = shrinkCurve.Evaluate(t);
-            yield return new WaitForSeconds(0.016666668f);
+            yield return new WaitForSeconds(1/60f);
         }
 
         scale = 0;
