@@ -13,8 +13,7 @@ public class DancingRoach : OptimizedGameObject
     {
         // The integer overload excludes the maximum, so this picks Baile1 through Baile6.
         this.move = Random.Range(1, 7);
-        string animation = "Baile" + this.move;
-        this.myAnimation.CrossFade(animation);
+        this.myAnimation.CrossFade("Baile" + this.move);
         this.dir = Random.Range(0, 360);
     }
 

@@ -223,8 +223,6 @@ public class GUIWindowWithTabs : MonoBehaviour
 	// gui methods
 	public void GUIContentList()
 	{
-		string s = GUI.GetNameOfFocusedControl();
-
 		GUILayout.BeginVertical();
 		{
 			GUILayout.FlexibleSpace();

@@ -33,7 +33,6 @@ public class KeyObject : MonoBehaviour
 	{
 		GetComponentInChildren<ParticleEmitter>().emit = false;
 		GetComponentInChildren<MeshRenderer>().enabled = false;
-		GUIWindow s = GetComponent<GUIWindow>();
 		StatsManager.Instance.inventory.Invoke("Enable",0.5f);
 		Invoke("AddToInventory",1.0f);
 		Invoke("Disable",1.5f);

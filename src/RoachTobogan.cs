@@ -55,7 +55,6 @@ public class RoachTobogan : OptimizedGameObject
     {
         if(other.CompareTag("Crumble"))
         {
-	        Collectible c = other.GetComponent<Collectible>();
 	        Destroy(other.gameObject);
 	        AudioSource.PlayClipAtPoint(byteAudioClip, myTransform.position, 0.2f);            
 	        StatsManager.Instance.crumbles++;

@@ -172,7 +172,6 @@ public class ScoreTable : Message
 	    {
 	        sum += points[i];
 	    }
-	    int result = (int)Mathf.Round((float)sum / points.Length);
-	    return result;
+	    return (int)Mathf.Round((float)sum / points.Length);
 	}
 }

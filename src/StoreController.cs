@@ -153,7 +153,7 @@ public class StoreController : MonoBehaviour {
 					
 					// Mouse positions have their origin at the bottom, as the crosshair has, so no y
 					// flip is used here.
-					Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x, crosshairPos.y));
+					Ray ray = Camera.main.ScreenPointToRay(crosshairPos);
 					bulletEndPos = ray.GetPoint(32f);
 				
 					AudioSource.PlayClipAtPoint(shotAudioClip, transform.position);
@@ -218,7 +218,7 @@ public class StoreController : MonoBehaviour {
 			bullet = Instantiate(bulletPrefab, transform.position, Quaternion.identity) as GameObject;
 			bullet.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 			
-			Ray ray = Camera.main.ScreenPointToRay(new Vector2(crosshairPos.x, crosshairPos.y));
+			Ray ray = Camera.main.ScreenPointToRay(crosshairPos);
 			bulletEndPos = ray.GetPoint(32f);
 		
 			AudioSource.PlayClipAtPoint(shotAudioClip, transform.position);

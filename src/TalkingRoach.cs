@@ -8,9 +8,7 @@ public class TalkingRoach : OptimizedGameObject
     private void NewTalk()
     {
         // Gives 1 or 2, matching the two clips set up in Start.
-        int num = Random.Range(1, 3);
-        string animation = "Platica" + num;
-        base.myAnimation.CrossFade(animation);
+        base.myAnimation.CrossFade("Platica" + Random.Range(1, 3));
     }
 
     private void Start()
@@ -19,8 +17,7 @@ public class TalkingRoach : OptimizedGameObject
         base.myAnimation["Platica1"].wrapMode = WrapMode.Loop;
         base.myAnimation["Platica2"].normalizedSpeed = this.speed;
         base.myAnimation["Platica2"].wrapMode = WrapMode.Loop;
-        string animation = "Platica" + Random.Range(1, 3);
-        base.myAnimation.Play(animation);
+        base.myAnimation.Play("Platica" + Random.Range(1, 3));
         // The switch interval is speed * 4, which is 100 s with the default of 25.
         base.InvokeRepeating("NewTalk", 0f, this.speed * 4f);
     }
