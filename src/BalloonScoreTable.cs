@@ -11,9 +11,9 @@ public class BalloonScoreTable : GUIWindow
 
     private int GetMedian()
     {
-        int num = 35 + StatsManager.Instance.ballons;
+        int sum = 35 + StatsManager.Instance.ballons;
         // Example: 0 balloons gives 35 / 7 = 5, and 10 balloons gives 45 / 7 ≈ 6.43, which rounds
         // to 6.
-        return Mathf.RoundToInt(num / 7f);
+        return Mathf.RoundToInt(sum / 7f);
     }
 }

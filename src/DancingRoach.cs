@@ -23,9 +23,9 @@ public class DancingRoach : OptimizedGameObject
         // Clips Baile1 to Baile6 must all exist on the Animation.
         for (int i = 1; i < 7; i++)
         {
-            string str = "Baile" + i;
-            this.myAnimation[str].normalizedSpeed = this.speed;
-            this.myAnimation[str].wrapMode = WrapMode.Loop;
+            string clipName = "Baile" + i;
+            this.myAnimation[clipName].normalizedSpeed = this.speed;
+            this.myAnimation[clipName].wrapMode = WrapMode.Loop;
         }
         // A new move starts right away, then every speed * 2 seconds (2.5 s at 1.25).
         base.InvokeRepeating("NewMove", 0f, this.speed * 2f);

@@ -245,10 +245,10 @@ public class StatsManager : MonoBehaviour {
     public float time {
         set {
             if(value >= 0) {
-                int val = (int)(300-value);
+                int secondsLeft = (int)(300-value);
                 
-                int minutes =  val / 60;
-                int seconds = val % 60;
+                int minutes =  secondsLeft / 60;
+                int seconds = secondsLeft % 60;
                 
                 timerText.text = minutes.ToString().PadLeft(2,'0') + ":" + seconds.ToString().PadLeft(2,'0');
             } else {

@@ -37,11 +37,11 @@ public class StoreProduct : OptimizedGameObject
 
     void OnTriggerEnter(Collider other)
     {
-        bool ccc = transform.childCount > 0 ? true : false;
+        bool crumbleOccupied = transform.childCount > 0 ? true : false;
 
         // A product that already has a child (the check mark) or is recorded as taken ignores
         // further crumbs.
-        if ((other.CompareTag("Crumble") && !ccc) && !StatsManager.Instance.TakenStoreProductState(id))
+        if ((other.CompareTag("Crumble") && !crumbleOccupied) && !StatsManager.Instance.TakenStoreProductState(id))
         {
             Destroy(other.gameObject);
             Enable();

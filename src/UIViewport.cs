@@ -16,22 +16,22 @@ public class UIViewport : MonoBehaviour
     {
         if ((this.topLeft != null) && (this.bottomRight != null))
         {
-            Vector3 vector = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
-            Vector3 vector2 = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
+            Vector3 topLeftPoint = this.sourceCamera.WorldToScreenPoint(this.topLeft.position);
+            Vector3 bottomRightPoint = this.sourceCamera.WorldToScreenPoint(this.bottomRight.position);
             // Pixel corners become a 0–1 viewport rect. Y starts at bottomRight because screen y
             // grows upward.
-            Rect rect = new Rect(vector.x / Screen.width, vector2.y / Screen.height, (vector2.x - vector.x) / Screen.width, (vector.y - vector2.y) / Screen.height);
+            Rect rect = new Rect(topLeftPoint.x / Screen.width, bottomRightPoint.y / Screen.height, (bottomRightPoint.x - topLeftPoint.x) / Screen.width, (topLeftPoint.y - bottomRightPoint.y) / Screen.height);
             // Scaling by the rect height keeps world content the same size as at full height.
             // Example: fullSize 1 at height 0.5 gives 0.5.
-            float num = this.fullSize * rect.height;
+            float size = this.fullSize * rect.height;
             // Writes happen only when a value changes.
             if (rect != this.mCam.rect)
             {
                 this.mCam.rect = rect;
             }
-            if (this.mCam.orthographicSize != num)
+            if (this.mCam.orthographicSize != size)
             {
-                this.mCam.orthographicSize = num;
+                this.mCam.orthographicSize = size;
             }
         }
     }
