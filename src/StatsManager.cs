@@ -198,6 +198,7 @@ public class StatsManager : MonoBehaviour {
         }
         set {
 			gameProgress.crumbles = value;
+			outOfCrumbles = value <= 0;
 			// Remaining count is derived, clamped at zero: collecting 125 of 119 shows 125/0.
 			gameProgress.crumblesLeft = gameProgress.maxCrunbles - value;
 			if (gameProgress.crumblesLeft < 0) {

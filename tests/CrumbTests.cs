@@ -10,7 +10,7 @@ public class CrumbTests : GameTest
 	}
 
 	[Fact]
-	public void EatenCrumbsCountStayEatenThroughAReloadAndARespawningSpawnerBringsThemBack()
+	public void EatenCrumbsCountStayEatenThroughAReloadAndARespawningSpawnerBringsThemBackOnceAPaymentLeavesNone()
 	{
 		Load("Cocina");
 		Host.Hold(KeyCode.UpArrow);
@@ -43,7 +43,12 @@ public class CrumbTests : GameTest
 		}
 		// While the player still has crumbles, a respawning spawner keeps the eaten ones eaten.
 		Assert.Equal(new[] { false, false, true }, Shown(Respawning().transform));
-		Stats.outOfCrumbles = true;
+		// A payment that leaves no crumbles: the next load brings every crumb back.
+		Stats.crumbles = 10;
+		GUIWindow alert = Window<GUIWindow>("Pista", GUIWindow.Types.Alert, Item(ContentItem.Types.Label, "Busca bajo la mesa"));
+		Host.Build(() => Scenes.Box("Pista", GameObject.Find("Roach").transform.position, Vector3.one, "Untagged", true).AddComponent<CucaCobra>().MyAlert = alert);
+		Host.Frames(1);
+		Assert.Equal("0/109", Stats.crumblesText.text);
 		CollectibleSpawner respawning = Respawning();
 		Assert.Equal(new[] { true, true, true }, Shown(respawning.transform));
 		Assert.Equal(new[] { false, false, false }, Stats.TakenCrumblesStatesFor("Cocina Crumbs"));
